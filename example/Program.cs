@@ -65,9 +65,10 @@ public static class Program
     // Clicks the button "new" or "quit" if it is shown.
     public static void Click(string name)
     {
-        if (Find(name).activeSelf)
+        var button = Find(name);
+        if (button.activeSelf)
         {
-            Find(name).GetComponent<Button>().onClick();
+            button.GetComponent<Button>().onClick();
         }
     }
 

@@ -117,10 +117,11 @@ namespace UnityEngine
         {
             held = keys;
             Time.time += Time.deltaTime;
-            var fresh = Components().Where(c => c.gameObject.activeSelf && !c.started).ToList();
+            var components = Components();
+            var fresh = components.Where(c => c.gameObject.activeSelf && !c.started).ToList();
             fresh.ForEach(c => c.started = true);
             Send(fresh, "Start");
-            Send(Components().Where(c => c.gameObject.activeSelf), "Update");
+            Send(components.Where(c => c.gameObject.activeSelf), "Update");
             var bodies = objects.Where(o => o.activeSelf && o.GetComponent<BoxCollider2D>() != null).ToList();
             var now = bodies.SelectMany((a, i) => bodies.Skip(i + 1).Where(b => Touch(a, b)).Select(b => (a, b))).ToHashSet();
             foreach (var (a, b) in now.Except(touching))
