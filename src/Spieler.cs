@@ -111,8 +111,7 @@ public class Spieler : MonoBehaviour
             float xPos;
             float yPos;
             anzahlCoins++;
-            // The round is won on the sixth coin, whatever mustHaveCoins shows on screen.
-            if (anzahlCoins < 6)
+            if (anzahlCoins < mustHaveCoins)
             {
                 Coins.text = "Coins: " + anzahlCoins + " / " + mustHaveCoins;
 

@@ -46,10 +46,10 @@ public class GameTests
         O("Gefahr1").transform.position = away;
     }
 
-    static void Win()
+    static void Win(int coins = 6)
     {
         Frames(1, KeyCode.RightArrow);
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < coins; i++)
         {
             Touch("Gewinn");
         }
@@ -113,6 +113,11 @@ public class GameTests
         Win();
         Assert.Equal(best, PlayerPrefs.GetFloat("zeitAlt"));
         Assert.True(PlayerPrefs.GetFloat("letzteZeit") > best);
+
+        Program.Click("new");
+        O("Spieler").GetComponent<Spieler>().mustHaveCoins = 2;
+        Win(2);
+        Assert.Equal("Coins: 2 / 2You win!", Text("Coins").text + Text("Info").text);
     }
 
     [Fact]
