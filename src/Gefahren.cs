@@ -11,8 +11,8 @@ public class Gefahren : MonoBehaviour
     void Start()
     {
         xStart = transform.position.x;
-        // The step is a fixed distance per frame, set once from the first frame's deltaTime.
-        xAenderung = Random.Range(1f, 2f) * Time.deltaTime;
+        // The speed in units per second; each frame moves it by speed times deltaTime.
+        xAenderung = Random.Range(1f, 2f);
     }
 
     // Update is called once per frame
@@ -21,7 +21,7 @@ public class Gefahren : MonoBehaviour
         float xPos;
 
         xPos = transform.position.x;
-        xPos = xPos + xAenderung;
+        xPos = xPos + xAenderung * Time.deltaTime;
         transform.position = new Vector3(xPos, transform.position.y, 0);
         // Reverses only after passing ±2 from the start, so the hazard may overshoot slightly.
         if (xPos > xStart + 2 || xPos < xStart - 2)
