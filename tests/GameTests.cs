@@ -2,6 +2,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Program;
 
 // Each test opens Level1 through the start's own scenes and plays frames with keys held.
 public class GameTests
@@ -15,10 +16,9 @@ public class GameTests
         Frames(1, KeyCode.F1);
     }
 
-    static GameObject O(string name) => Program.Find(name);
-    static Text Text(string name) => O(name).GetComponent<Text>();
-    static Vector3 At(string name) => O(name).transform.position;
-    static bool Shown(string name) => O(name).activeSelf;
+    static Text Text(string name) => Find(name).GetComponent<Text>();
+    static Vector3 At(string name) => Find(name).transform.position;
+    static bool Shown(string name) => Find(name).activeSelf;
     static string Times() => string.Format("Best Time: {0,6:0.0} sec.Last Time: {1,6:0.0} sec.", PlayerPrefs.GetFloat("zeitAlt"), PlayerPrefs.GetFloat("letzteZeit"));
     static string Shows() => Text("BesteZeit").text + Text("LetzteZeit").text;
 
@@ -34,7 +34,7 @@ public class GameTests
     static void Touch(string name)
     {
         Frames(1);
-        O(name).transform.position = At("Spieler");
+        Find(name).transform.position = At("Spieler");
         Frames(1);
     }
 
@@ -43,7 +43,7 @@ public class GameTests
     {
         var away = At("Gefahr1");
         Touch("Gefahr1");
-        O("Gefahr1").transform.position = away;
+        Find("Gefahr1").transform.position = away;
     }
 
     static void Win(int coins = 6)
@@ -115,7 +115,7 @@ public class GameTests
         Assert.True(PlayerPrefs.GetFloat("letzteZeit") > best);
 
         Program.Click("new");
-        O("Spieler").GetComponent<Spieler>().mustHaveCoins = 2;
+        Find("Spieler").GetComponent<Spieler>().mustHaveCoins = 2;
         Win(2);
         Assert.Equal("Coins: 2 / 2You win!", Text("Coins").text + Text("Info").text);
     }
@@ -140,7 +140,7 @@ public class GameTests
     public void NewGameResetsOnlyAfterTheRound()
     {
         Frames(10, KeyCode.RightArrow);
-        O("Spieler").GetComponent<Spieler>().SpielNeuButton_Click();
+        Find("Spieler").GetComponent<Spieler>().SpielNeuButton_Click();
         Assert.Equal(2, At("Spieler").x, 3);
         Win();
         Program.Click("new");
