@@ -12,7 +12,7 @@ public class GameTests
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt");
         File.Delete(PlayerPrefs.path);
         Engine.quit = false;
-        Program.Scenes();
+        Scenes();
         Frames(1, KeyCode.F1);
     }
 
@@ -58,7 +58,7 @@ public class GameTests
     [Fact]
     public void MenuF1LoadsLevel1()
     {
-        Program.Scenes();
+        Scenes();
         Assert.DoesNotContain(Engine.objects, o => o.name == "Spieler");
         Frames(1, KeyCode.F1);
         Assert.True(Shown("Spieler"));
@@ -108,13 +108,13 @@ public class GameTests
         float best = PlayerPrefs.GetFloat("zeitAlt");
         Assert.Equal(best, PlayerPrefs.GetFloat("letzteZeit"));
 
-        Program.Click("new");
+        Click("new");
         Frames(50, KeyCode.RightArrow);
         Win();
         Assert.Equal(best, PlayerPrefs.GetFloat("zeitAlt"));
         Assert.True(PlayerPrefs.GetFloat("letzteZeit") > best);
 
-        Program.Click("new");
+        Click("new");
         Find("Spieler").GetComponent<Spieler>().mustHaveCoins = 2;
         Win(2);
         Assert.Equal("Coins: 2 / 2You win!", Text("Coins").text + Text("Info").text);
@@ -143,7 +143,7 @@ public class GameTests
         Find("Spieler").GetComponent<Spieler>().SpielNeuButton_Click();
         Assert.Equal(2, At("Spieler").x, 3);
         Win();
-        Program.Click("new");
+        Click("new");
         Assert.Equal("Coins: 0 / 6Lives: 3Time: 0.0 sec." + Times(), Text("Coins").text + Text("Lives").text + Text("Zeit").text + Shows());
         Assert.Equal(new Vector3(0, -4.4f, 0), At("Spieler"));
         Assert.Equal(new Vector3(4, -2.7f, 0), At("Gewinn"));
@@ -157,7 +157,7 @@ public class GameTests
         Assert.True(Engine.quit);
         Engine.quit = false;
         Win();
-        Program.Click("quit");
+        Click("quit");
         Assert.True(Engine.quit);
     }
 
@@ -165,7 +165,7 @@ public class GameTests
     public void SavedTimesShownInLevel1()
     {
         Win();
-        Program.Scenes();
+        Scenes();
         Frames(2, KeyCode.F1);
         Assert.Equal(Times(), Shows());
     }
